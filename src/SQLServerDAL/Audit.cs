@@ -130,7 +130,7 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
                 pageInfo.SortField2 = "type_id";
                 pageInfo.SortType2 = SortType.ASC;
             }
-            var newSql = SqlHelper_Extend.DoPageInfo(ClassInstance.GetSqlHelper(customerToken), strSql.ToString(), null, pageInfo);
+            var newSql = SqlHelper_Extend.DoPageInfo(ClassInstance.GetSqlHelper(customerToken), strSql.ToString(), ps.ToArray(), pageInfo);
             return ClassInstance.GetSqlHelper(customerToken).ExecuteDataTable(newSql, ps.ToArray(), CommandType.Text);
         }
 
@@ -150,7 +150,12 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
         /// </summary>
         public TortaVia.NetTrmp.Audit.Model.Constants.StepResult GetProjAuditState(string customerToken, Guid proj, string table_name, string key_name, string name)
         {
-            throw new Exception("获取审核状态错误！！！！");
+            StringBuilder str = new StringBuilder();
+            str.AppendFormat(@"select {0} from {1} where {2}=@proj ", name, table_name, key_name);
+            object result = ClassInstance.GetSqlHelper(customerToken).ExecuteScalar(str.ToString(), new SqlParameter[] { new SqlParameter("@proj", proj) }, CommandType.Text);
+            if (result == null || result == DBNull.Value)
+                throw new Exception("获取审核状态错误！！！！");
+            return (TortaVia.NetTrmp.Audit.Model.Constants.StepResult)Convert.ToInt32(result);
         }
     }
 }

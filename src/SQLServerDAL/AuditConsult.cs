@@ -3,8 +3,6 @@ using System.Data;
 using System.Text;
 using System.Data.SqlClient;
 using TortaVia.NetTrmp.Audit.IDAL;
-using TortaVia.Utility.Data;
-using TortaVia.Utility.Extensions;
 using TortaVia.Utility.DataBase;
 using TortaVia.NetTrmp.Common.Model;
 using TortaVia.NetTrmp.Common.Enums;

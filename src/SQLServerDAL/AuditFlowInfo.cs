@@ -6,7 +6,6 @@ using System.Data.SqlClient;
 using System.Text;
 using System.Collections.Generic;
 using TortaVia.NetTrmp.Common.Model;
-using TortaVia.NetTrmp.Common.SQLServerDAL;
 
 namespace TortaVia.NetTrmp.Audit.SQLServerDAL
 {

@@ -7,7 +7,6 @@ using TortaVia.NetTrmp.Audit.IDAL;
 using TortaVia.NetTrmp.Audit.Model;
 using TortaVia.NetTrmp.Common.Model;
 using TortaVia.NetTrmp.Common.Enums;
-using TortaVia.NetTrmp.Common.SQLServerDAL;
 using TortaVia.Utility.DataBase;
 
 namespace TortaVia.NetTrmp.Audit.SQLServerDAL

@@ -311,7 +311,7 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
 
             if (pageInfo != null && string.IsNullOrWhiteSpace(pageInfo.SortField1))
             {
-                pageInfo.SortField1 = "add_date";
+                pageInfo.SortField1 = "step_time";
                 pageInfo.SortType1 = SortType.DESC;
                 pageInfo.SortField2 = "proc_id";
                 pageInfo.SortType2 = SortType.DESC;

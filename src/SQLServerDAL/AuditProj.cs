@@ -6,14 +6,12 @@ using TortaVia.NetTrmp.Common.Enums;
 using TortaVia.NetTrmp.Common.Model;
 using TortaVia.Utility.DataBase;
 using System.Collections.Generic;
-using TortaVia.NetTrmp.SQLServerDAL;
-using TortaVia.NetTrmp.Common.SQLServerDAL;
 namespace TortaVia.NetTrmp.Audit.SQLServerDAL
 {
     /// <summary>
     /// 数据访问类:AuditProj
     /// </summary>
-    public partial class AuditProj : Audit.IDAL.IProj
+    public partial class AuditProj : IDAL.IProj
     {
         public AuditProj()
 		{
@@ -38,7 +36,7 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
         /// <summary>
         /// 增加一条数据
         /// </summary>
-        public bool Add(string customerToken, Audit.Model.AuditProj model)
+        public bool Add(string customerToken, Model.AuditProj model)
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append("insert into audit_proj(");
@@ -117,7 +115,7 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
         /// <summary>
         /// 更新一条数据
         /// </summary>
-        public bool Update(string customerToken, Audit.Model.AuditProj model)
+        public bool Update(string customerToken, Model.AuditProj model)
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append("update audit_proj set ");
@@ -372,7 +370,7 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
             return ClassInstance.GetSqlHelper(customerToken).ExecuteDataTable(strSql.ToString(), new SqlParameter[] { new SqlParameter("@emp_id",emp_id) });
         }
 
-        public Audit.Model.AuditProj GetModel(string customerToken, Guid proj_id, bool hasAll)
+        public Model.AuditProj GetModel(string customerToken, Guid proj_id, bool hasAll)
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append("select  top 1 proj_id,proj_name,type_id,flow_id,step_id,role_id,step_num,step_agree_no,company_id,table_name,key_name,audit_name,audit_value,year_info,add_emp_id,add_date,modify_date,del_sign,url_preview,bll_typefullname,bll_assembly from audit_proj ");
@@ -385,7 +383,7 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
 					new SqlParameter("@proj_id", SqlDbType.UniqueIdentifier,16)			};
             parameters[0].Value = proj_id;
 
-            Audit.Model.AuditProj model = new Audit.Model.AuditProj();
+            Model.AuditProj model = new Model.AuditProj();
             DataTable dt = ClassInstance.GetSqlHelper(customerToken).ExecuteDataTable(strSql.ToString(), parameters);
             if (dt.Rows.Count > 0)
             {
@@ -529,7 +527,7 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
         }
 
 
-        public DataTable GetNowPeople(string customerToken,Audit.Model.AuditProj proj)
+        public DataTable GetNowPeople(string customerToken,Model.AuditProj proj)
         {
             StringBuilder strSql = new StringBuilder();
             if (proj.RoleId == Guid.Empty)

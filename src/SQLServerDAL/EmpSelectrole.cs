@@ -1,7 +1,6 @@
 using TortaVia.NetTrmp.Audit.IDAL;
 using TortaVia.NetTrmp.Audit.Model;
 using TortaVia.NetTrmp.Common.Model;
-using TortaVia.NetTrmp.Common.SQLServerDAL;
 using System;
 using System.Collections.Generic;
 using System.Data;
