@@ -376,7 +376,7 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
         /// <summary>
         /// 添加角色与人员
         /// </summary>
-        public int AddBatch(string customerToken, Guid role_id, string add_emp_id, string[] emp_ids)
+        public int AddBatch(string customerToken, Guid role_id, string add_emp_id, params string[] emp_ids)
         {
             if (emp_ids.Length < 1)
                 return 0;

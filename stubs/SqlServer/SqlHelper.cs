@@ -166,6 +166,7 @@ namespace TortaVia.Utility.DataBase
             text = Regex.Replace(text, @"\bas(\s*)\u0001(\d+)\u0001", m => "as" + m.Groups[1].Value + literals[int.Parse(m.Groups[2].Value)].Trim('\''), RegexOptions.IgnoreCase);
             text = TopToLimit(text);
             text = ConvertToText(text);
+            text = NullsAsSmallest(text);
             text = SplitStatements(text);
             if (Regex.IsMatch(text, @"^\s*create\s+table\b", RegexOptions.IgnoreCase))
             {
@@ -215,6 +216,31 @@ namespace TortaVia.Utility.DataBase
                 int styleEnd = EndOfExpression(text, exprEnd + 1, false);
                 string expr = text.Substring(m.Index + m.Length, exprEnd - m.Index - m.Length);
                 text = text.Substring(0, m.Index) + "left(to_char(" + expr + ", 'YYYY-MM-DD HH24:MI:SS'), " + m.Groups[1].Value + ")" + text.Substring(styleEnd + 1);
+            }
+            return text;
+        }
+
+        /// <summary>
+        /// SQL Server 排序时 NULL 最小:asc 时在前,desc 时在后
+        /// </summary>
+        private static string NullsAsSmallest(string text)
+        {
+            var orderBy = new Regex(@"\border\s+by\s", RegexOptions.IgnoreCase);
+            for (var m = orderBy.Match(text); m.Success; m = orderBy.Match(text, m.Index + m.Length))
+            {
+                int end = EndOfExpression(text, m.Index + m.Length, false);
+                var limit = Regex.Match(text.Substring(m.Index, end - m.Index), @"\blimit\b", RegexOptions.IgnoreCase);
+                if (limit.Success) end = m.Index + limit.Index;
+                var items = new StringBuilder();
+                for (int start = m.Index + m.Length; start < end; )
+                {
+                    int itemEnd = Math.Min(EndOfExpression(text, start, true), end);
+                    string item = text.Substring(start, itemEnd - start).TrimEnd();
+                    items.Append(item).Append(Regex.IsMatch(item, @"\bdesc$", RegexOptions.IgnoreCase) ? " nulls last" : " nulls first");
+                    if (itemEnd < end) items.Append(',');
+                    start = itemEnd + 1;
+                }
+                text = text.Substring(0, m.Index + m.Length) + items + " " + text.Substring(end);
             }
             return text;
         }
