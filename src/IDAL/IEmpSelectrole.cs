@@ -62,6 +62,9 @@ namespace TortaVia.NetTrmp.Audit.IDAL
         /// 恢复slecterrole
         /// </summary>
         bool Recover(string customerToken, string strsql);
+        /// <summary>
+        /// 替换项目的选定人员(一个事务)
+        /// </summary>
         bool InsertList(string customerToken, List<TortaVia.NetTrmp.Audit.Model.EmpSelectrole> emp_list, Guid proj_id);
     }
 }

@@ -38,6 +38,9 @@ namespace TortaVia.NetTrmp.Audit.IDAL
         /// 获得数据列表
         /// </summary>
         DataTable GetList(string customerToken, string strWhere);
+        /// <summary>
+        /// 获得前几行数据
+        /// </summary>
         DataTable GetList(string customerToken, int Top, string strWhere, string filedOrder);
         /// <summary>
         /// 带分页的列表
@@ -51,6 +54,9 @@ namespace TortaVia.NetTrmp.Audit.IDAL
         /// 审批历史
         /// </summary>
         DataTable GetAuditHistory(string customerToken, string emp_id, string strWhere, PageInfo pageInfo);
+        /// <summary>
+        /// 审批历史(按人员、日期、类型、项目名称、审批结果查询)
+        /// </summary>
         DataTable GetAuditHistory(string customerToken, string username, DateTime starDate, DateTime endDate, string auditType, string searchText, int audtiState, PageInfo pageInfo);
         /// <summary>
         /// 审批历史（审批用）
@@ -64,6 +70,9 @@ namespace TortaVia.NetTrmp.Audit.IDAL
         /// 增加一个撤消提交操作
         /// </summary>
         bool AddProcForCancel(string customerToken, Guid gProjID, string sCurUsername);
+        /// <summary>
+        /// 项目的全部审批记录
+        /// </summary>
         DataTable GetAuditResult(string customerToken, Guid projId);
     }
 }

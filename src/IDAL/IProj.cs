@@ -42,15 +42,33 @@ namespace TortaVia.NetTrmp.Audit.IDAL
         /// 分页获取数据列表
         /// </summary>
         DataTable GetList(string customerToken, string strWhere, PageInfo pageInfo);
+        /// <summary>
+        /// 返回项目名称
+        /// </summary>
         string GetProjName(string customerToken, Guid proj_id);
         /// <summary>
         /// 获取下一步操作的责任人列表
         /// </summary>
         string[] GetNextAuditPeopleList(string customerToken, Guid proj_id);
+        /// <summary>
+        /// 待征求意见的项目
+        /// </summary>
         DataTable GetProjsToConsult(string customerToken, string emp_id);
+        /// <summary>
+        /// 得到一个对象实体,hasAll=true时包括已删除
+        /// </summary>
         Model.AuditProj GetModel(string customerToken, Guid proj_id, bool hasAll);
+        /// <summary>
+        /// 项目的审批视图
+        /// </summary>
         DataTable GetAuditViewOfProj(string customerToken, Guid proj_id, Guid flow_id,Guid step_id);
+        /// <summary>
+        /// 获取上一步操作的责任人列表
+        /// </summary>
         string[] GetPrevAuditPeopleList(string customerToken, Guid proj_id);
+        /// <summary>
+        /// 获取当前环节的责任人
+        /// </summary>
         DataTable GetNowPeople(string customerToken,Model.AuditProj proj);
     }
 }
