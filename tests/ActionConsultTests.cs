@@ -11,8 +11,6 @@ namespace Audit.Tests
 {
     public class ActionConsultTests
     {
-        private static string[] Column(DataTable dt, string name) => dt.Rows.Cast<DataRow>().Select(r => r[name].ToString()).ToArray();
-
         [Fact]
         public void Job06_Actions_AddUpdateGetModelAndLists()
         {
@@ -44,11 +42,11 @@ namespace Audit.Tests
 
             var dt = new AuditActionInfo().GetList(Db.Token, "action_name like '" + prefix + "%'", page);
             Assert.Equal(5, page.RecordCount);
-            Assert.Equal(new[] { prefix + "c", prefix + "d" }, Column(dt, "action_name"));
+            Assert.Equal(new[] { prefix + "c", prefix + "d" }, Db.Column(dt, "action_name"));
             Assert.Equal(("action_name", SortType.ASC), (page.SortField1, page.SortType1));
 
             page = new PageInfo { PageIndex = 1, PageSize = 2, SortField1 = "action_name", SortType1 = SortType.Descending };
-            Assert.Equal(new[] { prefix + "e", prefix + "d" }, Column(new AuditActionInfo().GetList(Db.Token, "action_name like '" + prefix + "%'", page), "action_name"));
+            Assert.Equal(new[] { prefix + "e", prefix + "d" }, Db.Column(new AuditActionInfo().GetList(Db.Token, "action_name like '" + prefix + "%'", page), "action_name"));
         }
 
         [Fact]
@@ -135,7 +133,7 @@ namespace Audit.Tests
 
             var page = new PageInfo { PageSize = 10 };
             var dt = dal.GetConsultJoinProjList(Db.Token, "a.emp_id='" + emp + "'", null, null, page);
-            Assert.Equal(new[] { second.ConsultId.ToString(), first.ConsultId.ToString() }, Column(dt, "consult_id"));
+            Assert.Equal(new[] { second.ConsultId.ToString(), first.ConsultId.ToString() }, Db.Column(dt, "consult_id"));
             Assert.Equal(proj.ProjName, dt.Rows[0]["proj_name"].ToString());
             Assert.Equal(("modify_date", SortType.Descending), (page.SortField1, page.SortType1));
 

@@ -1,4 +1,6 @@
 using System;
+using System.Data;
+using System.Linq;
 using System.Data.SqlClient;
 using System.IO;
 using System.Text.RegularExpressions;
@@ -27,6 +29,8 @@ namespace Audit.Tests
         public static string Token => token.Value;
 
         public static SqlHelper Helper => ClassInstance.GetSqlHelper(Token);
+
+        public static string[] Column(DataTable dt, string name) => dt.Rows.Cast<DataRow>().Select(r => r[name].ToString()).ToArray();
 
         public static string NewName(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
 

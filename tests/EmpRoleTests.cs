@@ -11,7 +11,7 @@ namespace Audit.Tests
 {
     public class EmpRoleTests
     {
-        private static string[] Column(DataTable dt, string name) => dt.Rows.Cast<DataRow>().Select(r => r[name].ToString()).OrderBy(v => v).ToArray();
+        private static string[] Column(DataTable dt, string name) => Db.Column(dt, name).OrderBy(v => v).ToArray();
 
         [Fact]
         public void Job10_RoleMembers_AddUpdateListsAndSoftDeletes()

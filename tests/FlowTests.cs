@@ -9,8 +9,6 @@ namespace Audit.Tests
 {
     public class FlowTests
     {
-        private static string[] Column(DataTable dt, string name) => dt.Rows.Cast<DataRow>().Select(r => r[name].ToString()).ToArray();
-
         [Fact]
         public void Job15_Flows_AddUpdateListsSoftDeletesAndNames()
         {
@@ -30,14 +28,14 @@ namespace Audit.Tests
 
             string where = "flow_name like '" + prefix + "%'";
             Assert.Equal(3, dal.GetList(Db.Token, where).Rows.Count);
-            Assert.Equal(new[] { three.FlowName }, Column(dal.GetList(Db.Token, 1, where, "flow_name desc"), "flow_name"));
+            Assert.Equal(new[] { three.FlowName }, Db.Column(dal.GetList(Db.Token, 1, where, "flow_name desc"), "flow_name"));
             var page = new PageInfo { PageIndex = 2, PageSize = 2 };
-            Assert.Equal(new[] { three.FlowName }, Column(dal.GetList(Db.Token, where, page), "flow_name"));
+            Assert.Equal(new[] { three.FlowName }, Db.Column(dal.GetList(Db.Token, where, page), "flow_name"));
 
             Assert.True(dal.Delete(Db.Token, flow.FlowId));
             Assert.True(dal.DeleteList(Db.Token, "'" + two.FlowId + "'"));
             Assert.True(dal.DeleteList(Db.Token, three.FlowId.ToString(), "boss"));
-            Assert.Equal(new[] { "1", "1", "1" }, Column(dal.GetList(Db.Token, where), "del_sign"));
+            Assert.Equal(new[] { "1", "1", "1" }, Db.Column(dal.GetList(Db.Token, where), "del_sign"));
             Assert.Equal("boss", dal.GetModel(Db.Token, three.FlowId).ModifyEmpId);
         }
 

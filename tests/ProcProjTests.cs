@@ -11,8 +11,6 @@ namespace Audit.Tests
 {
     public class ProcProjTests
     {
-        private static string[] Column(DataTable dt, string name) => dt.Rows.Cast<DataRow>().Select(r => r[name].ToString()).ToArray();
-
         [Fact]
         public void Job21_ApprovalRecords_AddUpdateListsAndDeletes()
         {
@@ -30,9 +28,9 @@ namespace Audit.Tests
 
             string where = "proj_id='" + proj.ProjId + "'";
             Assert.Equal(3, dal.GetList(Db.Token, where).Rows.Count);
-            Assert.Equal(new[] { "e1" }, Column(dal.GetList(Db.Token, 1, where, "step_time"), "step_emp_id"));
+            Assert.Equal(new[] { "e1" }, Db.Column(dal.GetList(Db.Token, 1, where, "step_time"), "step_emp_id"));
             var page = new PageInfo { PageSize = 2 };
-            Assert.Equal(new[] { "e3", "e2" }, Column(dal.GetList(Db.Token, where, page), "step_emp_id"));
+            Assert.Equal(new[] { "e3", "e2" }, Db.Column(dal.GetList(Db.Token, where, page), "step_emp_id"));
             Assert.Equal(3, page.RecordCount);
 
             Assert.True(dal.Delete(Db.Token, first.ProcId));
@@ -65,18 +63,18 @@ namespace Audit.Tests
             Assert.Null(dal.GetAuditHistory(Db.Token, "", "1=1", null));
             var page = new PageInfo { PageSize = 2 };
             var dt = dal.GetAuditHistory(Db.Token, emp, "step_emp_id='" + emp + "'", page);
-            Assert.Equal(new[] { rejected.ProcId.ToString(), passed.ProcId.ToString() }, Column(dt, "proc_id"));
+            Assert.Equal(new[] { rejected.ProcId.ToString(), passed.ProcId.ToString() }, Db.Column(dt, "proc_id"));
             Assert.Equal((3, proj.ProjName), (page.RecordCount, dt.Rows[0]["proj_name"].ToString()));
 
             page = new PageInfo { PageSize = 10, SortField1 = "step_time" };
             dt = dal.GetAuditHistory(Db.Token, emp, new DateTime(2001, 1, 1), DateTime.Now.AddDays(1), type.ToString(), proj.ProjName.Substring(2, 5), 1, page);
-            Assert.Equal(new[] { old.ProcId.ToString(), passed.ProcId.ToString() }, Column(dt, "proc_id"));
+            Assert.Equal(new[] { old.ProcId.ToString(), passed.ProcId.ToString() }, Db.Column(dt, "proc_id"));
             Assert.Equal(2, page.RecordCount);
             Assert.Single(dal.GetAuditHistory(Db.Token, emp, DateTime.Today, DateTime.MinValue, null, null, 3, null).Rows);
 
             page = new PageInfo { PageSize = 10 };
             dt = dal.GetAuditHistory(Db.Token, StepResult.Passed, emp, DateTime.Now.Year, page);
-            Assert.Equal(new[] { passed.ProcId.ToString() }, Column(dt, "proc_id"));
+            Assert.Equal(new[] { passed.ProcId.ToString() }, Db.Column(dt, "proc_id"));
             Assert.Equal(2001, dal.GetMinYear(Db.Token, emp));
             Assert.Equal(DateTime.Now.Year, dal.GetMinYear(Db.Token, "nobody"));
         }
@@ -89,7 +87,7 @@ namespace Audit.Tests
             var dal = new AuditProc();
             Assert.True(dal.AddProcForCancel(Db.Token, proj.ProjId, "submitter"));
             var dt = dal.GetAuditResult(Db.Token, proj.ProjId);
-            Assert.Equal(new[] { "1", "-2" }.OrderBy(s => s), Column(dt, "step_result").OrderBy(s => s));
+            Assert.Equal(new[] { "1", "-2" }.OrderBy(s => s), Db.Column(dt, "step_result").OrderBy(s => s));
             Assert.Contains(dt.Rows.Cast<DataRow>(), r => r["step_emp_id"].ToString() == "submitter" && r["step_id"] == DBNull.Value);
         }
 
@@ -113,14 +111,14 @@ namespace Audit.Tests
             Assert.Equal(2, dal.GetList(Db.Token, where).Rows.Count);
             Assert.Single(dal.GetList(Db.Token, 1, where, "proj_name").Rows);
             var page = new PageInfo { PageSize = 1, PageIndex = 2 };
-            Assert.Equal(new[] { new[] { proj.ProjName, other.ProjName }.Max() }, Column(dal.GetList(Db.Token, where, page), "proj_name"));
+            Assert.Equal(new[] { new[] { proj.ProjName, other.ProjName }.Max() }, Db.Column(dal.GetList(Db.Token, where, page), "proj_name"));
 
             Assert.True(dal.Delete(Db.Token, proj.ProjId));
             Assert.Null(dal.GetModel(Db.Token, proj.ProjId, false));
             Assert.Equal(1, dal.GetModel(Db.Token, proj.ProjId, true).DelSign);
             Assert.True(dal.DeleteList(Db.Token, "x,'" + other.ProjId + "'"));
             Assert.False(dal.DeleteList(Db.Token, "x"));
-            Assert.Equal(new[] { "1", "1" }, Column(dal.GetList(Db.Token, where), "del_sign"));
+            Assert.Equal(new[] { "1", "1" }, Db.Column(dal.GetList(Db.Token, where), "del_sign"));
         }
 
         [Fact]
@@ -137,8 +135,8 @@ namespace Audit.Tests
 
             Assert.Equal(new[] { "inScope" }, dal.GetNextAuditPeopleList(Db.Token, byRole.ProjId));
             Assert.Equal(new[] { "chosen" }, dal.GetNextAuditPeopleList(Db.Token, byChoice.ProjId));
-            Assert.Equal(new[] { "inScope" }, Column(dal.GetNowPeople(Db.Token, byRole), "emp_id"));
-            Assert.Equal(new[] { "chosen" }, Column(dal.GetNowPeople(Db.Token, byChoice), "emp_id"));
+            Assert.Equal(new[] { "inScope" }, Db.Column(dal.GetNowPeople(Db.Token, byRole), "emp_id"));
+            Assert.Equal(new[] { "chosen" }, Db.Column(dal.GetNowPeople(Db.Token, byChoice), "emp_id"));
 
             Db.Proc(byRole, "first", 1, Db.Now.AddMinutes(-3));
             Assert.Equal(new[] { "first" }, dal.GetPrevAuditPeopleList(Db.Token, byRole.ProjId));
@@ -158,7 +156,7 @@ namespace Audit.Tests
             {
                 new AuditConsult().Add(Db.Token, new M.AuditConsult { ConsultId = Guid.NewGuid(), ProjId = p.ProjId, FlowId = p.FlowId, StepId = p.StepId, RoleId = p.RoleId, EmpId = emp, ConsultEmpId = "asker", ConsultNote = note, AddDate = Db.Now });
             }
-            Assert.Equal(new[] { waiting.ProjName }, Column(new AuditProj().GetProjsToConsult(Db.Token, emp), "proj_name"));
+            Assert.Equal(new[] { waiting.ProjName }, Db.Column(new AuditProj().GetProjsToConsult(Db.Token, emp), "proj_name"));
         }
 
         [Fact]
@@ -173,7 +171,7 @@ namespace Audit.Tests
             var proc = Db.Proc(proj, "e1", 1, Db.Now);
 
             var dt = new AuditProj().GetAuditViewOfProj(Db.Token, proj.ProjId, flow.FlowId, s2.StepId);
-            Assert.Equal(new[] { s1.StepId, s2.StepId, s3.StepId }.Select(g => g.ToString()), Column(dt, "step_id"));
+            Assert.Equal(new[] { s1.StepId, s2.StepId, s3.StepId }.Select(g => g.ToString()), Db.Column(dt, "step_id"));
             Assert.Equal("e1", dt.Rows[0]["step_emp_id"].ToString());
         }
     }

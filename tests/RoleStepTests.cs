@@ -11,8 +11,6 @@ namespace Audit.Tests
 {
     public class RoleStepTests
     {
-        private static string[] Column(DataTable dt, string name) => dt.Rows.Cast<DataRow>().Select(r => r[name].ToString()).ToArray();
-
         [Fact]
         public void Job29_Roles_AddUpdateListsDeletesAndName()
         {
@@ -32,9 +30,9 @@ namespace Audit.Tests
 
             string where = "role_name like '" + prefix + "%'";
             Assert.Equal(3, dal.GetList(Db.Token, where).Rows.Count);
-            Assert.Equal(new[] { three.RoleName }, Column(dal.GetList(Db.Token, 1, where, "role_name desc"), "role_name"));
+            Assert.Equal(new[] { three.RoleName }, Db.Column(dal.GetList(Db.Token, 1, where, "role_name desc"), "role_name"));
             var page = new PageInfo { PageSize = 2 };
-            Assert.Equal(new[] { role.RoleName, two.RoleName }, Column(dal.GetList(Db.Token, where, page), "role_name"));
+            Assert.Equal(new[] { role.RoleName, two.RoleName }, Db.Column(dal.GetList(Db.Token, where, page), "role_name"));
 
             Assert.True(dal.DeleteList(Db.Token, "'" + two.RoleId + "'"));
             Assert.True(dal.GetModel(Db.Token, two.RoleId).IsDeleted);
@@ -53,8 +51,8 @@ namespace Audit.Tests
             var dal = new AuditRoleInfo();
 
             var dt = dal.GetAuditRole(Db.Token, emp);
-            Assert.Equal(new[] { "单位主管领导" }, Column(dt, "role_name"));
-            Assert.Equal(new[] { custom }, Column(dal.GetAuditRoleData(Db.Token, new[] { custom, "单位主管领导x" }, emp), "role_name"));
+            Assert.Equal(new[] { "单位主管领导" }, Db.Column(dt, "role_name"));
+            Assert.Equal(new[] { custom }, Db.Column(dal.GetAuditRoleData(Db.Token, new[] { custom, "单位主管领导x" }, emp), "role_name"));
             Assert.Equal(2, dal.GetAuditRoleData(Db.Token, null, emp).Rows.Count);
         }
 
@@ -77,14 +75,14 @@ namespace Audit.Tests
 
             string where = "flow_id='" + flow + "'";
             Assert.Equal(2, dal.GetList(Db.Token, where).Rows.Count);
-            Assert.Equal(new[] { two.StepId.ToString() }, Column(dal.GetList(Db.Token, 1, where, "step_order_no desc"), "step_id"));
+            Assert.Equal(new[] { two.StepId.ToString() }, Db.Column(dal.GetList(Db.Token, 1, where, "step_order_no desc"), "step_id"));
             var page = new PageInfo { PageSize = 1 };
             Assert.Single(dal.GetList(Db.Token, where, page).Rows);
             Assert.Equal(2, page.RecordCount);
 
             Assert.True(dal.Delete(Db.Token, step.StepId));
             Assert.True(dal.DeleteList(Db.Token, "'" + two.StepId + "'"));
-            Assert.Equal(new[] { "1", "1" }, Column(dal.GetList(Db.Token, where), "del_sign"));
+            Assert.Equal(new[] { "1", "1" }, Db.Column(dal.GetList(Db.Token, where), "del_sign"));
             Assert.Throws<ArgumentException>(() => dal.DeleteList(Db.Token, "'" + two.StepId + "',oops"));
             Assert.False(dal.DeleteList(Db.Token, " "));
         }
@@ -152,12 +150,12 @@ namespace Audit.Tests
             Db.Proc(new M.AuditProj { ProjId = proj.ProjId, StepId = s1.StepId, RoleId = role }, "e1", 1, Db.Now);
 
             var dt = dal.GetStepInfo(Db.Token, proj.ProjId, flow.FlowId, s2.StepId);
-            Assert.Equal(new[] { s1.StepId, s2.StepId }.Select(g => g.ToString()), Column(dt, "step_id"));
-            Assert.Equal(new[] { "e1", "" }, Column(dt, "step_emp_id"));
+            Assert.Equal(new[] { s1.StepId, s2.StepId }.Select(g => g.ToString()), Db.Column(dt, "step_id"));
+            Assert.Equal(new[] { "e1", "" }, Db.Column(dt, "step_emp_id"));
 
             dt = dal.GetStepByAction(Db.Token, proj.ProjId);
-            Assert.Equal(new[] { "one", "two" }, Column(dt, "action_name"));
-            Assert.Equal(new[] { "0", "1" }, Column(dt, "isauto"));
+            Assert.Equal(new[] { "one", "two" }, Db.Column(dt, "action_name"));
+            Assert.Equal(new[] { "0", "1" }, Db.Column(dt, "isauto"));
             Assert.Equal("c1", dt.Rows[0]["company_id"].ToString());
         }
     }

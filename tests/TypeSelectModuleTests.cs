@@ -11,8 +11,6 @@ namespace Audit.Tests
 {
     public class TypeSelectModuleTests
     {
-        private static string[] Column(DataTable dt, string name) => dt.Rows.Cast<DataRow>().Select(r => r[name].ToString()).ToArray();
-
         private static int NewCode() => new Random().Next(100000, int.MaxValue);
 
         [Fact]
@@ -39,7 +37,7 @@ namespace Audit.Tests
 
             string where = "type_name like '" + type.TypeName + "%'";
             Assert.Equal(3, dal.GetList(Db.Token, where).Rows.Count);
-            Assert.Equal(new[] { three.TypeName }, Column(dal.GetList(Db.Token, 1, where, "type_name desc"), "type_name"));
+            Assert.Equal(new[] { three.TypeName }, Db.Column(dal.GetList(Db.Token, 1, where, "type_name desc"), "type_name"));
             var page = new PageInfo { PageSize = 2 };
             Assert.Equal(2, dal.GetList(Db.Token, where, page).Rows.Count);
             Assert.Equal(3, page.RecordCount);
@@ -49,7 +47,7 @@ namespace Audit.Tests
             Assert.True(dal.DeleteList(Db.Token, "'" + three.TypeId + "'", "boss"));
             model = dal.GetModel(Db.Token, two.TypeId);
             Assert.Equal((1, "boss"), (model.DelSign, model.ModifyEmpId));
-            Assert.Equal(new[] { "1", "1", "1" }, Column(dal.GetList(Db.Token, where), "del_sign"));
+            Assert.Equal(new[] { "1", "1", "1" }, Db.Column(dal.GetList(Db.Token, where), "del_sign"));
         }
 
         [Fact]
@@ -67,8 +65,8 @@ namespace Audit.Tests
 
             var page = new PageInfo { PageSize = 10 };
             var dt = new AuditTypeInfo().GetList(Db.Token, prefix, 2070, page);
-            Assert.Equal(new[] { counted.TypeName, none.TypeName }, Column(dt, "type_name"));
-            Assert.Equal(new[] { "2", "0" }, Column(dt, "CountFlow"));
+            Assert.Equal(new[] { counted.TypeName, none.TypeName }, Db.Column(dt, "type_name"));
+            Assert.Equal(new[] { "2", "0" }, Db.Column(dt, "CountFlow"));
             Assert.Equal(2, page.RecordCount);
         }
 
@@ -84,7 +82,7 @@ namespace Audit.Tests
             Db.FlowType(type.TypeId, flow.FlowId, 2080);
 
             var dt = new AuditTypeInfo().GetAuditStepByType(Db.Token, type.TypeId, 2080);
-            Assert.Equal(new[] { "first", "second" }, Column(dt, "action_name"));
+            Assert.Equal(new[] { "first", "second" }, Db.Column(dt, "action_name"));
             Assert.Equal(flow.FlowId.ToString(), dt.Rows[0]["flow_id"].ToString());
             Assert.Empty(new AuditTypeInfo().GetAuditStepByType(Db.Token, type.TypeId, 2081).Rows);
         }
@@ -106,7 +104,7 @@ namespace Audit.Tests
 
             string where = "proj_id='" + proj + "'";
             Assert.Equal(3, dal.GetList(Db.Token, where).Rows.Count);
-            Assert.Equal(new[] { "e3" }, Column(dal.GetList(Db.Token, 1, where, "emp_id desc"), "emp_id"));
+            Assert.Equal(new[] { "e3" }, Db.Column(dal.GetList(Db.Token, 1, where, "emp_id desc"), "emp_id"));
             var page = new PageInfo { PageSize = 2 };
             Assert.Equal(2, dal.GetList(Db.Token, where, page).Rows.Count);
             Assert.Equal(3, page.RecordCount);
@@ -136,10 +134,10 @@ namespace Audit.Tests
             };
             Assert.True(dal.InsertList(Db.Token, after, proj));
             string where = "proj_id='" + proj + "'";
-            Assert.Equal(new[] { "a1", "a2" }, Column(dal.GetList(Db.Token, 0, where, "emp_id"), "emp_id"));
+            Assert.Equal(new[] { "a1", "a2" }, Db.Column(dal.GetList(Db.Token, 0, where, "emp_id"), "emp_id"));
 
             Assert.False(dal.InsertList(Db.Token, new List<M.EmpSelectrole> { after[0], after[0] }, proj));
-            Assert.Equal(new[] { "a1", "a2" }, Column(dal.GetList(Db.Token, 0, where, "emp_id"), "emp_id"));
+            Assert.Equal(new[] { "a1", "a2" }, Db.Column(dal.GetList(Db.Token, 0, where, "emp_id"), "emp_id"));
 
             Assert.True(dal.Recover(Db.Token, "update audit_emp_selectrole set del_sign=1 where " + where));
             Assert.False(dal.Recover(Db.Token, "update audit_emp_selectrole set del_sign=0 where emp_selectrole_id='" + before.EmpSelectroleId + "'"));
