@@ -19,8 +19,7 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
         /// </summary>
         public static bool Exists(this SqlHelper sqlHelper, string sql, SqlParameter[] parameters)
         {
-            object count = sqlHelper.ExecuteScalar(sql, parameters, CommandType.Text);
-            return count != null && count != DBNull.Value && Convert.ToInt32(count) > 0;
+            return Convert.ToInt32(sqlHelper.ExecuteScalar(sql, parameters, CommandType.Text)) > 0;
         }
 
         /// <summary>
