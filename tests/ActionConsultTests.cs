@@ -47,6 +47,14 @@ namespace Audit.Tests
 
             page = new PageInfo { PageIndex = 1, PageSize = 2, SortField1 = "action_name", SortType1 = SortType.Descending };
             Assert.Equal(new[] { prefix + "e", prefix + "d" }, Db.Column(new AuditActionInfo().GetList(Db.Token, "action_name like '" + prefix + "%'", page), "action_name"));
+
+            string emp = Db.NewName("e");
+            var proj = Db.Proj(Guid.NewGuid(), Guid.NewGuid(), "c1");
+            Consult(proj.ProjId, emp);
+            Consult(proj.ProjId, emp);
+            page = new PageInfo { PageIndex = 2, PageSize = 1 };
+            Assert.Single(new AuditConsult().GetConsultJoinList(Db.Token, emp, null, DateTime.MinValue, DateTime.MinValue, null, page).Rows);
+            Assert.Equal(2, page.RecordCount);
         }
 
         [Fact]

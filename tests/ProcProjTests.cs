@@ -132,6 +132,8 @@ namespace Audit.Tests
             var byChoice = Db.Proj(Guid.NewGuid(), Guid.Empty, "c2");
             Db.Chosen(byChoice.ProjId, byChoice.StepId, "chosen", "c2");
             Db.Chosen(byChoice.ProjId, Guid.NewGuid(), "otherStep", "c2");
+            Db.Chosen(byChoice.ProjId, byChoice.StepId, "otherCompany", "z");
+            Db.Proj(byChoice.StepId, Guid.Empty, "z:1");
 
             Assert.Equal(new[] { "inScope" }, dal.GetNextAuditPeopleList(Db.Token, byRole.ProjId));
             Assert.Equal(new[] { "chosen" }, dal.GetNextAuditPeopleList(Db.Token, byChoice.ProjId));

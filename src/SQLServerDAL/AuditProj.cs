@@ -533,7 +533,7 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
             if (proj.RoleId == Guid.Empty)
             {
                 strSql.Append("select distinct b.[emp_id] from [audit_proj] a ");
-                strSql.AppendFormat(" inner join audit_emp_selectrole b on a.step_id=b.step_id and b.[proj_id]='{0}' and a.[del_sign]=0 and b.[del_sign]=0 ", proj.ProjId);
+                strSql.AppendFormat(" inner join audit_emp_selectrole b on a.step_id=b.step_id and a.[proj_id]=b.[proj_id] and b.[proj_id]='{0}' and a.[del_sign]=0 and b.[del_sign]=0 ", proj.ProjId);
                 strSql.AppendFormat(" where (a.company_id=b.[role_company_id] or a.[company_id] like (b.[role_company_id]+':%'))  and b.step_id='{0}'", proj.StepId);
             }
             else

@@ -23,7 +23,7 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
         }
 
         /// <summary>
-        /// 分页:查询总记录数并返回取该页数据的SQL;pageInfo为null时原样返回
+        /// 分页:查询总记录数并返回取该页数据的SQL;pageInfo为null时原样返回;无排序字段时不指定顺序
         /// </summary>
         public static string DoPageInfo(this SqlHelper sqlHelper, string sql, SqlParameter[] parameters, PageInfo pageInfo)
         {
@@ -35,8 +35,11 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
             strSql.AppendFormat("select count(1) from ({0}) as t_count", sql);
             pageInfo.RecordCount = Convert.ToInt32(sqlHelper.ExecuteScalar(strSql.ToString(), parameters, CommandType.Text));
 
-            StringBuilder orderBy = new StringBuilder();
-            orderBy.AppendFormat("{0} {1}", pageInfo.SortField1, pageInfo.SortType1 == SortType.DESC ? "desc" : "asc");
+            StringBuilder orderBy = new StringBuilder("(select null)");
+            if (!string.IsNullOrWhiteSpace(pageInfo.SortField1))
+            {
+                orderBy.Clear().AppendFormat("{0} {1}", pageInfo.SortField1, pageInfo.SortType1 == SortType.DESC ? "desc" : "asc");
+            }
             if (!string.IsNullOrWhiteSpace(pageInfo.SortField2))
             {
                 orderBy.AppendFormat(",{0} {1}", pageInfo.SortField2, pageInfo.SortType2 == SortType.DESC ? "desc" : "asc");
