@@ -35,10 +35,14 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
             strSql.AppendFormat("select count(1) from ({0}) as t_count", sql);
             pageInfo.RecordCount = Convert.ToInt32(sqlHelper.ExecuteScalar(strSql.ToString(), parameters, CommandType.Text));
 
-            StringBuilder orderBy = new StringBuilder("(select null)");
-            if (!string.IsNullOrWhiteSpace(pageInfo.SortField1))
+            StringBuilder orderBy = new StringBuilder();
+            if (string.IsNullOrWhiteSpace(pageInfo.SortField1))
             {
-                orderBy.Clear().AppendFormat("{0} {1}", pageInfo.SortField1, pageInfo.SortType1 == SortType.DESC ? "desc" : "asc");
+                orderBy.Append("(select null)");
+            }
+            else
+            {
+                orderBy.AppendFormat("{0} {1}", pageInfo.SortField1, pageInfo.SortType1 == SortType.DESC ? "desc" : "asc");
             }
             if (!string.IsNullOrWhiteSpace(pageInfo.SortField2))
             {
