@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using TortaVia.NetTrmp.Audit.SQLServerDAL;
 using TortaVia.NetTrmp.Common.Enums;
@@ -152,6 +153,10 @@ namespace Audit.Tests
             Assert.Equal(2, page.RecordCount);
             Assert.Empty(dal.GetConsultJoinList(Db.Token, emp, Guid.NewGuid().ToString(), DateTime.MinValue, DateTime.MinValue, null, null).Rows);
             Assert.Empty(dal.GetConsultJoinList(Db.Token, emp, null, DateTime.Today.AddDays(2), DateTime.MinValue, null, null).Rows);
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("en-GB");
+            try { Assert.Equal(2, dal.GetConsultJoinList(Db.Token, emp, null, new DateTime(2020, 1, 20), new DateTime(2100, 1, 20), null, null).Rows.Count); }
+            finally { CultureInfo.CurrentCulture = culture; }
         }
     }
 }

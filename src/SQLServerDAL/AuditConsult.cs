@@ -222,6 +222,10 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
         /// </summary>
         public bool DeleteList(string customerToken, string consult_idlist)
 		{
+            if (string.IsNullOrWhiteSpace(consult_idlist))
+            {
+                return false;
+            }
 			StringBuilder strSql=new StringBuilder();
 			string[] ids = consult_idlist.Split(',');
 			SqlParameter[] parameters = new SqlParameter[ids.Length];
@@ -425,6 +429,11 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
             }
             if (pageInfo != null)
             {
+                if (string.IsNullOrWhiteSpace(pageInfo.SortField1) && !string.IsNullOrWhiteSpace(sortField))
+                {
+                    pageInfo.SortField1 = sortField;
+                    pageInfo.SortType1 = Enum.TryParse(sortType, true, out SortType type) ? type : SortType.ASC;
+                }
                 if (string.IsNullOrWhiteSpace(pageInfo.SortField1))
                 {
                     pageInfo.SortField1 = "modify_date";
@@ -454,11 +463,11 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
             }
             if (startDate != DateTime.MinValue)
             {
-                strSql.AppendFormat(" AND a.add_date >= '{0}' ", startDate);
+                strSql.AppendFormat(" AND a.add_date >= '{0:s}' ", startDate);
             }
             if (endDate != DateTime.MinValue)
             {
-                strSql.AppendFormat(" AND a.add_date < '{0}' ", endDate);
+                strSql.AppendFormat(" AND a.add_date < '{0:s}' ", endDate);
             }
             if (!string.IsNullOrEmpty(searchText))
             {

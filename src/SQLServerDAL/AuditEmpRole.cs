@@ -347,7 +347,7 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
                     continue;
                 }
                 strSql.Append("insert into audit_emp_role (emp_role_id,emp_id,role_id,role_company_id,del_sign,add_date,add_emp_id,modify_emp_id)");
-                strSql.AppendFormat(" values ('{0}','{1}','{2}','{3}',{4},'{5}','{6}',{7});",
+                strSql.AppendFormat(" values ('{0}','{1}','{2}','{3}',{4},'{5:s}','{6}',{7});",
                     item.EmpRoleId, EscapeSqlText(item.EmpId), item.RoleId, EscapeSqlText(item.RoleCompanyId), item.DelSign, item.AddDate, EscapeSqlText(item.AddEmpId),
                     string.IsNullOrEmpty(item.ModifyEmpId) ? "null" : string.Format("'{0}'", EscapeSqlText(item.ModifyEmpId)));
             }
@@ -408,7 +408,7 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
             {
                 foreach (var item in UpdateTargetList)
                 {
-                    sql.AppendFormat(" update [audit_emp_role] set [modify_emp_id]='{0}',[modify_date]='{1}',[del_sign]=0 ", EscapeSqlText(add_emp_id), DateTime.Now);
+                    sql.AppendFormat(" update [audit_emp_role] set [modify_emp_id]='{0}',[modify_date]='{1:s}',[del_sign]=0 ", EscapeSqlText(add_emp_id), DateTime.Now);
                     sql.AppendFormat(" where [role_id]='{0}' and [emp_id]='{1}';", role_id, EscapeSqlText(item));
                 }
             }
@@ -577,6 +577,11 @@ where
                     new SqlParameter("@company_id", company_id)
                 };
 
+            if (pageInfo != null && string.IsNullOrWhiteSpace(pageInfo.SortField1) && !string.IsNullOrWhiteSpace(sortField))
+            {
+                pageInfo.SortField1 = sortField;
+                pageInfo.SortType1 = Enum.TryParse(sortType, true, out SortType type) ? type : SortType.ASC;
+            }
             //设置默认排序
             if (pageInfo != null && string.IsNullOrWhiteSpace(pageInfo.SortField1))
             {

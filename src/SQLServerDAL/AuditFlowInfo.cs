@@ -153,6 +153,10 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
             strSql.Append("update audit_flow_info set [del_sign]=1 ");
 			List<SqlParameter> parameters = new List<SqlParameter>();
 			strSql.Append(" where flow_id in (" + AppendFlowIdParameters(flow_idlist, parameters) + ")");
+            if (parameters.Count == 0)
+            {
+                return false;
+            }
 			int rowsAffected = ClassInstance.GetSqlHelper(customerToken).ExecuteNonQuery(strSql.ToString(), parameters.ToArray());
 			if (rowsAffected > 0)
 			{
@@ -321,6 +325,10 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
             strSql.Append("update audit_flow_info set del_sign=1,modify_date=@modify_date,modify_emp_id=@modify_emp_id ");
             List<SqlParameter> idParameters = new List<SqlParameter>();
             strSql.Append(" where flow_id in (" + AppendFlowIdParameters(flow_idlist, idParameters) + ")");
+            if (idParameters.Count == 0)
+            {
+                return false;
+            }
             SqlParameter[] parameters = {
                     new SqlParameter("@modify_date", SqlDbType.DateTime),
                     new SqlParameter("@modify_emp_id", SqlDbType.VarChar,64)};
@@ -357,6 +365,7 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
             string sql = "select flow_name from audit_flow_info where flow_id=@flow_id ";
             SqlParameter para = new SqlParameter("@flow_id", flow_id);
             object obj = ClassInstance.GetSqlHelper(customerToken).ExecuteScalar(sql, new SqlParameter[] { para });
+            if (obj == null) return string.Empty;
             return obj.ToString();
         }
     }

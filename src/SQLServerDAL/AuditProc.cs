@@ -183,6 +183,10 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
         /// </summary>
         public bool DeleteList(string customerToken, string proc_idlist)
         {
+            if (string.IsNullOrWhiteSpace(proc_idlist))
+            {
+                return false;
+            }
             StringBuilder strSql = new StringBuilder();
             strSql.Append("delete from audit_proc ");
             strSql.Append(" where proc_id in (" + proc_idlist + ")");
@@ -468,7 +472,7 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
             string sSql = @"insert into audit_proc(proc_id,proj_id,step_id,role_id,step_num,step_emp_id,step_company_id,step_note,step_result,step_time) values(
             NEWID(),@ProjID,null,null,null,@CurUsername,null,null,@StepResult,@AddTime)";
             SqlParameter[] arrParam = { new SqlParameter("@ProjID", SqlDbType.UniqueIdentifier)
-                                  , new SqlParameter("@CurUsername" ,SqlDbType.VarChar,32)
+                                  , new SqlParameter("@CurUsername" ,SqlDbType.VarChar,128)
                                   ,new SqlParameter("@StepResult",SqlDbType.Int,4)
                                   ,new SqlParameter("@AddTime",SqlDbType.DateTime)};
             arrParam[0].Value = gProjID;

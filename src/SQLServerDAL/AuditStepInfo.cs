@@ -416,7 +416,7 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
 			foreach(TortaVia.NetTrmp.Audit.Model.AuditStepInfo model in list)
 			{
                 strSql.Append("insert into audit_step_info(step_id,flow_id,action_id,role_id,step_order_no,step_repeat_no,add_date,add_emp_id,modify_date,modify_emp_id,del_sign,isauto)");
-                strSql.AppendFormat(" values ('{0}','{1}','{2}','{3}',{4},{5},'{6}','{7}',{8},{9},{10},{11}); "
+                strSql.AppendFormat(" values ('{0}','{1}','{2}','{3}',{4},{5},'{6:s}','{7}',{8},{9},{10},{11}); "
                     , model.StepId
                     , model.FlowId
                     , model.ActionId
@@ -425,8 +425,8 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
                     , model.StepRepeatNo == null ? "null" : model.StepRepeatNo.Value.ToString()
                     , model.AddDate
                     , (model.AddEmpId ?? string.Empty).Replace("'", "''")
-                    , model.ModifyDate == null ? "null" : string.Format("'{0}'",model.ModifyDate.ToString())
-                    , model.ModifyEmpId == string.Empty ? "null" : string.Format("'{0}'", (model.ModifyEmpId ?? string.Empty).Replace("'", "''"))
+                    , model.ModifyDate == null ? "null" : string.Format("'{0:s}'",model.ModifyDate)
+                    , string.IsNullOrEmpty(model.ModifyEmpId) ? "null" : string.Format("'{0}'", (model.ModifyEmpId ?? string.Empty).Replace("'", "''"))
                     , model.DelSign
                     , model.isauto);
             }

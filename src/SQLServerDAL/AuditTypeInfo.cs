@@ -411,6 +411,10 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
                 parameters.Add(new SqlParameter(name, SqlDbType.UniqueIdentifier, 16) { Value = Guid.Parse(token) });
                 index++;
             }
+            if (index == 0)
+            {
+                return false;
+            }
             strSql.Append(" where type_id in (" + inList.ToString() + ")");
 
             int rows = ClassInstance.GetSqlHelper(customerToken).ExecuteNonQuery(strSql.ToString(), parameters.ToArray());

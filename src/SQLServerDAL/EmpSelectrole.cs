@@ -233,6 +233,10 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
         /// </summary>
         public bool DeleteList(string customerToken, string emp_selectrole_idlist)
         {
+            if (string.IsNullOrWhiteSpace(emp_selectrole_idlist))
+            {
+                return false;
+            }
             StringBuilder strSql = new StringBuilder();
             strSql.Append("delete from audit_emp_selectrole ");
             strSql.Append(" where emp_selectrole_id in (" + emp_selectrole_idlist + ")");
