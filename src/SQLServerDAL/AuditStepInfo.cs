@@ -426,7 +426,7 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
                     , model.AddDate
                     , (model.AddEmpId ?? string.Empty).Replace("'", "''")
                     , model.ModifyDate == null ? "null" : string.Format("'{0:s}'",model.ModifyDate)
-                    , string.IsNullOrEmpty(model.ModifyEmpId) ? "null" : string.Format("'{0}'", (model.ModifyEmpId ?? string.Empty).Replace("'", "''"))
+                    , string.IsNullOrEmpty(model.ModifyEmpId) ? "null" : string.Format("'{0}'", model.ModifyEmpId.Replace("'", "''"))
                     , model.DelSign
                     , model.isauto);
             }
