@@ -477,12 +477,12 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
             {
                 strSql.AppendFormat(" AND b.type_id = '{0}' ", auditType.Replace("'", "''"));
             }
-            string text = strSql.ToString();
+            string sql = strSql.ToString();
             if (pageInfo != null)
             {
-                text = ClassInstance.GetSqlHelper(customerToken).DoPageInfo(text, null, pageInfo);
+                sql = ClassInstance.GetSqlHelper(customerToken).DoPageInfo(sql, null, pageInfo);
             }
-            return ClassInstance.GetSqlHelper(customerToken).ExecuteDataTable(text);
+            return ClassInstance.GetSqlHelper(customerToken).ExecuteDataTable(sql);
         }
 
         #endregion  BasicMethod

@@ -161,14 +161,14 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
             List<string> names = new List<string>(ids.Length);
             foreach (string id in ids)
             {
-                string text = id.Trim().Trim('\'').Trim();
-                if (text.Length == 0)
+                string idText = id.Trim().Trim('\'').Trim();
+                if (idText.Length == 0)
                 {
                     continue;
                 }
                 string name = "@emp_role_id" + parameters.Count;
                 SqlParameter parameter = new SqlParameter(name, SqlDbType.UniqueIdentifier, 16);
-                parameter.Value = new Guid(text);
+                parameter.Value = new Guid(idText);
                 parameters.Add(parameter);
                 names.Add(name);
             }

@@ -397,8 +397,8 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
             int index = 0;
             foreach (string item in (type_idlist ?? string.Empty).Split(','))
             {
-                string token = item.Trim().Trim('\'', '"').Trim();
-                if (token == "")
+                string idText = item.Trim().Trim('\'', '"').Trim();
+                if (idText == "")
                 {
                     continue;
                 }
@@ -408,7 +408,7 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
                     inList.Append(",");
                 }
                 inList.Append(name);
-                parameters.Add(new SqlParameter(name, SqlDbType.UniqueIdentifier, 16) { Value = Guid.Parse(token) });
+                parameters.Add(new SqlParameter(name, SqlDbType.UniqueIdentifier, 16) { Value = Guid.Parse(idText) });
                 index++;
             }
             if (index == 0)

@@ -457,10 +457,10 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
             List<SqlParameter[]> plists = new List<SqlParameter[]>();
             var delsql = "delete from audit_emp_selectrole where proj_id=@proj_id";
             sqllist.Add(delsql);
-            SqlParameter[] ptypepmodel = {   
+            SqlParameter[] delParameters = {   
 					new SqlParameter("@proj_id", SqlDbType.UniqueIdentifier,16)};
-            ptypepmodel[0].Value = proj_id;
-            plists.Add(ptypepmodel);
+            delParameters[0].Value = proj_id;
+            plists.Add(delParameters);
           
             foreach (TortaVia.NetTrmp.Audit.Model.EmpSelectrole model in emp_list)
             {

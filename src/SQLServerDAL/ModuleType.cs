@@ -77,8 +77,8 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
 		{
 			// This returns true only when at least one row was inserted. A duplicate ID is left
 			// for the database to reject.
-			int i = ClassInstance.GetSqlHelper(customerToken).ExecuteNonQuery(insertsql, GetModelPara(model), System.Data.CommandType.Text);
-			return i > 0;
+			int rows = ClassInstance.GetSqlHelper(customerToken).ExecuteNonQuery(insertsql, GetModelPara(model), System.Data.CommandType.Text);
+			return rows > 0;
 		}
 		
 		/// <summary>
@@ -88,8 +88,8 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
 		{
             // The row is matched on model.ID. When no row has that ID, 0 rows are affected and the
             // method returns false instead of throwing.
-            int i = ClassInstance.GetSqlHelper(customerToken).ExecuteNonQuery(updatesql, GetModelPara(model), System.Data.CommandType.Text);
-            return i > 0;
+            int rows = ClassInstance.GetSqlHelper(customerToken).ExecuteNonQuery(updatesql, GetModelPara(model), System.Data.CommandType.Text);
+            return rows > 0;
 		}
 
 		/// <summary>
@@ -105,8 +105,8 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
             sqlParaList.Add(new SqlParameter("@ID", SqlDbType.UniqueIdentifier, 16));
             sqlParaList[sqlParaList.Count - 1].Value = ID;
             // A missing ID affects 0 rows, so the method returns false.
-            int i = ClassInstance.GetSqlHelper(customerToken).ExecuteNonQuery(strSql.ToString(), sqlParaList.ToArray(), System.Data.CommandType.Text);
-            return i > 0;
+            int rows = ClassInstance.GetSqlHelper(customerToken).ExecuteNonQuery(strSql.ToString(), sqlParaList.ToArray(), System.Data.CommandType.Text);
+            return rows > 0;
 		}
 
 		#endregion
