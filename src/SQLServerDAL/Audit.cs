@@ -65,10 +65,10 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
             strSql.Append(@" and step_emp_id=@emp_id ");
             switch (result)
             {
-                case 1://已通过
+                case (int)StepResult.Passed://已通过
                     strSql.Append(" and step_result=1 ");
                     break;
-                case 3://已拒绝
+                case (int)StepResult.Rejected://已拒绝
                     strSql.Append(" and step_result=3 ");
                     break;
                 default:

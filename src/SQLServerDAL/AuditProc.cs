@@ -477,7 +477,7 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
                                   ,new SqlParameter("@AddTime",SqlDbType.DateTime)};
             arrParam[0].Value = gProjID;
             arrParam[1].Value = sCurUsername;
-            arrParam[2].Value = -2;
+            arrParam[2].Value = (int)Model.Constants.StepResult.Cancelled;
             arrParam[3].Value = DateTime.Now;
             return ClassInstance.GetSqlHelper(customerToken).ExecuteNonQuery(sSql, arrParam) > 0;
         }

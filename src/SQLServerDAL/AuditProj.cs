@@ -510,7 +510,7 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
             strSql.Append(" and step_time>isnull((select top 1 step_time from audit_proc where proj_id=@proj_id and step_result<>@step_result order by step_time desc),'')");
             SqlParameter[] parameters ={ new SqlParameter("@proj_id",SqlDbType.UniqueIdentifier), new SqlParameter("@step_result",SqlDbType.Int)};
             parameters[0].Value=proj_id;
-            parameters[1].Value=1;
+            parameters[1].Value=(int)Model.Constants.StepResult.Passed;
 
 
             DataTable dt = ClassInstance.GetSqlHelper(customerToken).ExecuteDataTable(strSql.ToString(), parameters);
