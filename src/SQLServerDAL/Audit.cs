@@ -45,12 +45,10 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
             var ps = new List<SqlParameter>();
             if (!string.IsNullOrEmpty(emp_id))
             {
-                var tmp = new SqlParameter("@emp_id", System.Data.SqlDbType.VarChar, 128) { SqlValue = emp_id };
-                ps.Add(tmp);
+                ps.Add(new SqlParameter("@emp_id", System.Data.SqlDbType.VarChar, 128) { SqlValue = emp_id });
             }
             DataTable dt = ClassInstance.GetSqlHelper(customerToken).ExecuteDataTable(ToAuditProjSqlString(emp_id), ps.ToArray(), CommandType.Text);
-            var dtex = dt.DefaultView.ToTable(true, "proj_id");
-            return dtex.Rows.Count;
+            return dt.DefaultView.ToTable(true, "proj_id").Rows.Count;
         }
         /// <summary>
         /// 获取已审核的项目列表
@@ -90,8 +88,7 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
             var ps = new List<SqlParameter>();
             if (!string.IsNullOrEmpty(emp_id))
             {
-                var tmp = new SqlParameter("@emp_id", System.Data.SqlDbType.VarChar, 128) { SqlValue = emp_id };
-                ps.Add(tmp);
+                ps.Add(new SqlParameter("@emp_id", System.Data.SqlDbType.VarChar, 128) { SqlValue = emp_id });
             }
             DataTable dt = ClassInstance.GetSqlHelper(customerToken).ExecuteDataTable(ToAuditProjSqlString(emp_id), ps.ToArray(), CommandType.Text);
             return dt.DefaultView.ToTable(true, "table_name", "emp_id", "proj_id", "proj_name", "company_id", "type_id", "add_date", "modify_date");

@@ -431,7 +431,7 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
             strSql.AppendFormat(" where a.[step_emp_id]=@emp_id and YEAR(a.[step_time])='{0}' and a.[step_result]={1} ", year, (int)step_result);
             SqlParameter[] parameters = {
 					new SqlParameter("@emp_id", SqlDbType.VarChar,128)};
-            parameters[0].Value = (object)emp_id ?? string.Empty;
+            parameters[0].Value = emp_id ?? string.Empty;
 
             if (pageInfo != null && string.IsNullOrWhiteSpace(pageInfo.SortField1))
             {
@@ -456,7 +456,7 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
             strSql.Append(" order by [step_time] ");
             SqlParameter[] parameters = {
 					new SqlParameter("@cur_emp_id", SqlDbType.VarChar,128)};
-            parameters[0].Value = (object)cur_emp_id ?? string.Empty;
+            parameters[0].Value = cur_emp_id ?? string.Empty;
 
             object obj = ClassInstance.GetSqlHelper(customerToken).ExecuteScalar(strSql.ToString(), parameters);
             if (obj == null) return DateTime.Now.Year;

@@ -340,7 +340,7 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
             string sqlText = "SELECT * from audit_role_info  info left join  audit_emp_role \r\nroles ON info.role_id = roles.role_id where (info.role_name = '部门(单位)领导' or " +
                     "  info.role_name = '人力资源部培训管理科审核' or   info.role_name = '单位主管领导' or info.role_name = '组织部（干部部）人才开发科') and  roles.emp_id=@emp_id";
             SqlParameter[] parameters = {
-					new SqlParameter("@emp_id", (object)userName ?? string.Empty)			};
+					new SqlParameter("@emp_id", userName ?? string.Empty)			};
             return ClassInstance.GetSqlHelper(customerToken).ExecuteDataTable(sqlText, parameters, CommandType.Text);
         }
 
@@ -363,7 +363,7 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
                         strSql.Append(" info.role_name = " + paramName + " ");
                     else
                         strSql.Append(" or info.role_name = " + paramName + " ");
-                    parameters.Add(new SqlParameter(paramName, (object)roleName[i] ?? string.Empty));
+                    parameters.Add(new SqlParameter(paramName, roleName[i] ?? string.Empty));
                 }
                 strSql.Append(" ) ");
             }

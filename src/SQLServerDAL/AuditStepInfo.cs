@@ -685,8 +685,7 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
             StringBuilder strSql = new StringBuilder();
             strSql.AppendFormat(@"select b.step_id,b.isauto,c.action_name,a.company_id from audit_step_info b join audit_proj a on a.flow_id=b.flow_id join audit_action_info c on c.action_id=b.action_id where a.proj_id='{0}' order by step_order_no asc", proj_ID);
 
-            DataTable dt = ClassInstance.GetSqlHelper(customerToken).ExecuteDataTable(strSql.ToString());
-            return dt;
+            return ClassInstance.GetSqlHelper(customerToken).ExecuteDataTable(strSql.ToString());
         }
 
         /// <summary>

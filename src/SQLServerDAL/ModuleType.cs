@@ -249,8 +249,7 @@ namespace TortaVia.NetTrmp.Audit.SQLServerDAL
             SqlParameter[] sqlParams = sqlParaList.ToArray();
             string sqlCmd = SqlHelper_Extend.DoPageInfo(ClassInstance.GetSqlHelper(customerToken), strSql, sqlParams, pageInfo);
 
-            DataTable dt = ClassInstance.GetSqlHelper(customerToken).ExecuteDataTable(sqlCmd, sqlParams, System.Data.CommandType.Text);
-			return dt;
+            return ClassInstance.GetSqlHelper(customerToken).ExecuteDataTable(sqlCmd, sqlParams, System.Data.CommandType.Text);
         }
 
 		#endregion
