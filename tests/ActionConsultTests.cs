@@ -13,7 +13,7 @@ namespace Audit.Tests
     public class ActionConsultTests
     {
         [Fact]
-        public void Job06_Actions_AddUpdateGetModelAndLists()
+        public void Actions_AddUpdateGetModelAndLists()
         {
             var dal = new AuditActionInfo();
             var action = Db.Action();
@@ -59,7 +59,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job06_Actions_SoftDeleteKeepsTheRowWithWhoAndWhen()
+        public void Actions_SoftDeleteKeepsTheRowWithWhoAndWhen()
         {
             var dal = new AuditActionInfo();
             var one = Db.Action();
@@ -76,7 +76,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job06_Actions_MaxOrderNo()
+        public void Actions_MaxOrderNo()
         {
             var top = Db.Action(orderNo: 900000 + new Random().Next(1000));
             Assert.Equal(top.OrderNo, new AuditActionInfo().GetMaxOrderNo(Db.Token));
@@ -90,7 +90,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job07_Consultations_AddUpdateListsAndDeletes()
+        public void Consultations_AddUpdateListsAndDeletes()
         {
             var dal = new AuditConsult();
             var proj = Guid.NewGuid();
@@ -120,7 +120,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job08_ConsultationByUniqueKeys()
+        public void ConsultationByUniqueKeys()
         {
             var c = Consult(Guid.NewGuid(), "e1", stepNum: 2);
             var dal = new AuditConsult();
@@ -129,7 +129,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job09_ConsultationsWithTheirProjects()
+        public void ConsultationsWithTheirProjects()
         {
             var type = Guid.NewGuid();
             var proj = Db.Proj(Guid.NewGuid(), Guid.NewGuid(), "c1", typeId: type);

@@ -14,7 +14,7 @@ namespace Audit.Tests
         private static string[] Projects(DataTable dt) => dt.Rows.Cast<DataRow>().Select(r => r["proj_name"].ToString()).ToArray();
 
         [Fact]
-        public void Job01_CustomerDatabase_OneHelperPerCustomer_UnknownCustomerNamed()
+        public void CustomerDatabase_OneHelperPerCustomer_UnknownCustomerNamed()
         {
             var helper = ClassInstance.GetSqlHelper(Db.Token);
             Assert.Same(helper, ClassInstance.GetSqlHelper(Db.Token));
@@ -24,7 +24,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job02_ToDoList_RoleMembersInScopeAndChosenPeople()
+        public void ToDoList_RoleMembersInScopeAndChosenPeople()
         {
             string emp = Db.NewName("e"), chosen = Db.NewName("e");
             var role = Db.Role();
@@ -48,7 +48,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job02_ToDoList_WhoActedOnStepDropsOutWhenAgreementsAreCounted()
+        public void ToDoList_WhoActedOnStepDropsOutWhenAgreementsAreCounted()
         {
             string acted = Db.NewName("e"), waiting = Db.NewName("e");
             var role = Db.Role();
@@ -65,7 +65,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job03_DoneList_PassedOrRejectedOfTheYear()
+        public void DoneList_PassedOrRejectedOfTheYear()
         {
             string emp = Db.NewName("e");
             var passed = Db.Proj(Guid.NewGuid(), Guid.NewGuid(), "c1");
@@ -81,7 +81,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job04_TypesWithFlowOfYear_FilteredByNameAndDate_Paged()
+        public void TypesWithFlowOfYear_FilteredByNameAndDate_Paged()
         {
             string prefix = Db.NewName("t");
             var flow = Db.Flow();
@@ -106,7 +106,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job05_AuditStateOfABusinessRecord_WrittenAndReadBack()
+        public void AuditStateOfABusinessRecord_WrittenAndReadBack()
         {
             var proj = Db.Proj(Guid.NewGuid(), Guid.NewGuid(), "c1");
             var audit = new TortaVia.NetTrmp.Audit.SQLServerDAL.Audit();

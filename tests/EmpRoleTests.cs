@@ -14,7 +14,7 @@ namespace Audit.Tests
         private static string[] Column(DataTable dt, string name) => Db.Column(dt, name).OrderBy(v => v).ToArray();
 
         [Fact]
-        public void Job10_RoleMembers_AddUpdateListsAndSoftDeletes()
+        public void RoleMembers_AddUpdateListsAndSoftDeletes()
         {
             var dal = new AuditEmpRole();
             var role = Guid.NewGuid();
@@ -41,7 +41,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job11_MembersInBatch_FromAList()
+        public void MembersInBatch_FromAList()
         {
             var dal = new AuditEmpRole();
             var role = Guid.NewGuid();
@@ -60,7 +60,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job11_MembersInBatch_FromPeople_RevivesWhoIsAlreadyThere()
+        public void MembersInBatch_FromPeople_RevivesWhoIsAlreadyThere()
         {
             var dal = new AuditEmpRole();
             var role = Guid.NewGuid();
@@ -79,7 +79,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job12_MembersLeaveARole()
+        public void MembersLeaveARole()
         {
             var dal = new AuditEmpRole();
             var role = Guid.NewGuid();
@@ -96,7 +96,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job13_MembersCompanyScope()
+        public void MembersCompanyScope()
         {
             var dal = new AuditEmpRole();
             var role = Guid.NewGuid();
@@ -118,7 +118,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job14_MembersWithNames_Filtered_Paged()
+        public void MembersWithNames_Filtered_Paged()
         {
             var role = Guid.NewGuid();
             string company = Db.NewName("co"), a = Db.NewName("u"), b = Db.NewName("u"), c = Db.NewName("u");

@@ -10,7 +10,7 @@ namespace Audit.Tests
     public class FlowTests
     {
         [Fact]
-        public void Job15_Flows_AddUpdateListsSoftDeletesAndNames()
+        public void Flows_AddUpdateListsSoftDeletesAndNames()
         {
             var dal = new AuditFlowInfo();
             string prefix = Db.NewName("f");
@@ -40,7 +40,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job16_FlowActionIds()
+        public void FlowActionIds()
         {
             var flow = Db.Flow();
             var role = Guid.NewGuid();
@@ -55,7 +55,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job17_FlowAuthorisations_AddUpdateListsDeletesAndModelList()
+        public void FlowAuthorisations_AddUpdateListsDeletesAndModelList()
         {
             var dal = new AuditFlowType();
             var type = Guid.NewGuid();
@@ -83,7 +83,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job18_AuthorisationYears()
+        public void AuthorisationYears()
         {
             var dal = new AuditFlowType();
             var ft = Db.FlowType(Guid.NewGuid(), Guid.NewGuid(), 1990);
@@ -93,7 +93,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job19_CopyLastYearsAuthorisations()
+        public void CopyLastYearsAuthorisations()
         {
             var dal = new AuditFlowType();
             var type = Guid.NewGuid();
@@ -110,7 +110,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job20_FlowsThatSuitAResource()
+        public void FlowsThatSuitAResource()
         {
             var dal = new AuditFlowType();
             var type = Guid.NewGuid();

@@ -12,7 +12,7 @@ namespace Audit.Tests
     public class ProcProjTests
     {
         [Fact]
-        public void Job21_ApprovalRecords_AddUpdateListsAndDeletes()
+        public void ApprovalRecords_AddUpdateListsAndDeletes()
         {
             var dal = new AuditProc();
             var proj = Db.Proj(Guid.NewGuid(), Guid.NewGuid(), "c1");
@@ -39,7 +39,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job22_StepCount_OfDecidedRecords()
+        public void StepCount_OfDecidedRecords()
         {
             var proj = Db.Proj(Guid.NewGuid(), Guid.NewGuid(), "c1");
             var dal = new AuditProc();
@@ -50,7 +50,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job23_ApprovalHistory()
+        public void ApprovalHistory()
         {
             var dal = new AuditProc();
             string emp = Db.NewName("e");
@@ -80,7 +80,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job24_CancelASubmission()
+        public void CancelASubmission()
         {
             var proj = Db.Proj(Guid.NewGuid(), Guid.NewGuid(), "c1");
             Db.Proc(proj, "e1", 1, Db.Now);
@@ -92,7 +92,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job25_Projects_AddUpdateListsModelNameAndSoftDeletes()
+        public void Projects_AddUpdateListsModelNameAndSoftDeletes()
         {
             var dal = new AuditProj();
             var proj = Db.Proj(Guid.NewGuid(), Guid.NewGuid(), "c1");
@@ -122,7 +122,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job26_WhoActsNextAndWhoActed()
+        public void WhoActsNextAndWhoActed()
         {
             var dal = new AuditProj();
             var role = Guid.NewGuid();
@@ -149,7 +149,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job27_ProjectsToConsult()
+        public void ProjectsToConsult()
         {
             string emp = Db.NewName("e");
             var waiting = Db.Proj(Guid.NewGuid(), Guid.NewGuid(), "c1", flowId: Guid.NewGuid());
@@ -162,7 +162,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job28_ApprovalViewOfAProject()
+        public void ApprovalViewOfAProject()
         {
             var flow = Db.Flow();
             var role = Guid.NewGuid();

@@ -12,7 +12,7 @@ namespace Audit.Tests
     public class RoleStepTests
     {
         [Fact]
-        public void Job29_Roles_AddUpdateListsDeletesAndName()
+        public void Roles_AddUpdateListsDeletesAndName()
         {
             var dal = new AuditRoleInfo();
             string prefix = Db.NewName("r");
@@ -41,7 +41,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job30_EmployeesApprovalRoles()
+        public void EmployeesApprovalRoles()
         {
             string emp = Db.NewName("e"), custom = Db.NewName("r");
             var leader = Db.Role("单位主管领导");
@@ -57,7 +57,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job31_Steps_AddUpdateModelsListsAndSoftDeletes()
+        public void Steps_AddUpdateModelsListsAndSoftDeletes()
         {
             var dal = new AuditStepInfo();
             var flow = Guid.NewGuid();
@@ -91,7 +91,7 @@ namespace Audit.Tests
             new M.AuditStepInfo { StepId = Guid.NewGuid(), FlowId = flow, ActionId = Guid.NewGuid(), RoleId = Guid.NewGuid(), StepOrderNo = order, AddDate = Db.Now, AddEmpId = "admin", ModifyEmpId = "" };
 
         [Fact]
-        public void Job31_Steps_AddBatchAndInsertListAllOrNothing()
+        public void Steps_AddBatchAndInsertListAllOrNothing()
         {
             var dal = new AuditStepInfo();
             var flow = Guid.NewGuid();
@@ -107,7 +107,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job32_StepNavigation()
+        public void StepNavigation()
         {
             var dal = new AuditStepInfo();
             var flow = Guid.NewGuid();
@@ -137,7 +137,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job33_StepsOfAProject()
+        public void StepsOfAProject()
         {
             var dal = new AuditStepInfo();
             var flow = Db.Flow();

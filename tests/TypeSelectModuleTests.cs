@@ -14,7 +14,7 @@ namespace Audit.Tests
         private static int NewCode() => new Random().Next(100000, int.MaxValue);
 
         [Fact]
-        public void Job34_Types_ByIdAndByNumber()
+        public void Types_ByIdAndByNumber()
         {
             var dal = new AuditTypeInfo();
             int code = NewCode();
@@ -51,7 +51,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job35_TypesByNameWithFlowCount()
+        public void TypesByNameWithFlowCount()
         {
             string prefix = Db.NewName("t");
             var counted = Db.Type(prefix + "a");
@@ -71,7 +71,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job36_StepsOfATypesFlow()
+        public void StepsOfATypesFlow()
         {
             var type = Db.Type();
             var flow = Db.Flow();
@@ -88,7 +88,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job37_ChosenPeople_AddUpdateListsAndDeletes()
+        public void ChosenPeople_AddUpdateListsAndDeletes()
         {
             var dal = new EmpSelectrole();
             var proj = Guid.NewGuid();
@@ -121,7 +121,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job38_ReplaceAProjectsChosenPeople()
+        public void ReplaceAProjectsChosenPeople()
         {
             var dal = new EmpSelectrole();
             var proj = Guid.NewGuid();
@@ -144,7 +144,7 @@ namespace Audit.Tests
         }
 
         [Fact]
-        public void Job39_ModuleTypeLinks()
+        public void ModuleTypeLinks()
         {
             var dal = new ModuleType();
             int code = NewCode();
